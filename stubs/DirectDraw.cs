@@ -19,7 +19,7 @@ namespace Microsoft.DirectX.DirectDraw
 		// Nothing is exclusive here: the program keeps an ordinary window.
 		public void SetCooperativeLevel(Control window, CooperativeLevelFlags flags) {}
 
-		public void SetDisplayMode(int width, int height, int bitsPerPixel, int refreshRate, bool standardVgaMode)
+		public void SetDisplayMode(int width, int height, int bitsPerPixel, int refreshRate, bool option)
 		{
 			this.Mode = new Size(width, height);
 		}
@@ -95,7 +95,7 @@ namespace Microsoft.DirectX.DirectDraw
 				graphics.Clear(color);
 		}
 
-		public void DrawText(int x, int y, string text, bool disposeImmediately)
+		public void DrawText(int x, int y, string text, bool option)
 		{
 			using (Graphics graphics = Graphics.FromImage(this.bitmap))
 			using (Brush brush = new SolidBrush(this.ForeColor))
