@@ -39,10 +39,16 @@ namespace ManagedDirectX.Tutorials
 		{
 			if( disposing )
 			{
-                // Runs only on explicit disposal; it puts back the desktop mode and drops
-                // exclusive access taken in InitDirectDraw.
+                // Runs only on explicit disposal; it puts back the desktop mode, drops exclusive
+                // access taken in InitDirectDraw and releases the surfaces, clipper and device.
                 display.RestoreDisplayMode();
 				display.SetCooperativeLevel(this, CooperativeLevelFlags.Normal);
+				text.Dispose();
+				title.Dispose();
+				back.Dispose();
+				front.Dispose();
+				clip.Dispose();
+				display.Dispose();
 
 				if(components != null)
 				{

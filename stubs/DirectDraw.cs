@@ -31,6 +31,9 @@ namespace Microsoft.DirectX.DirectDraw
 
 		// This display never loses a surface, so there is nothing to bring back.
 		public void RestoreAllSurfaces() {}
+
+		// This device holds nothing beyond its surfaces, which are released on their own.
+		public void Dispose() {}
 	}
 
 	public class SurfaceCaps
@@ -55,6 +58,11 @@ namespace Microsoft.DirectX.DirectDraw
 		public Control Window;
 
 		public Clipper(Device device) {}
+
+		public void Dispose()
+		{
+			this.Window = null;
+		}
 	}
 
 	public class Surface : IDisposable
