@@ -73,7 +73,7 @@ namespace ManagedDirectX.Tutorials
 		[STAThread]
 		private static void Main()
 		{
-			Tutorial1 Tutorial = new Tutorial1();
+			new Tutorial1();
 			Application.Exit();
 		}
 
